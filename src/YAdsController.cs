@@ -40,8 +40,7 @@ public class YAdsController : MonoBehaviour
         }
 
         // Delayed five seconds before reading host config; until then every rate field keeps its
-        // default, so types 1, 2 and 4 interstitials and types 2 to 4 full videos still pass about
-        // one time in a hundred.
+        // default, so types 1, 2 and 4 interstitials and types 2 to 4 full videos never pass.
         Invoke("GetOpen", 5f);
 
         ShowBanner("TOP");
@@ -150,10 +149,10 @@ public class YAdsController : MonoBehaviour
     public static bool Rate(int rate)
     {
 
-        // Range(0, 100) yields 0..99, and rate >= random passes, so 0 still shows about one time
-        // in a hundred and 99 or more always shows; a rate of 50 passes 51 of 100 draws.
+        // Range(0, 100) yields 0..99, and rate > random passes, so 0 never shows and 100 always
+        // shows; a rate of 50 passes 50 of 100 draws.
         int random = UnityEngine.Random.Range(0, 100);
-        return rate >= random;
+        return rate > random;
     }
 
     //金币mallPanel
