@@ -99,32 +99,21 @@ public class YAdsControllerTests
     }
 
     [Theory]
-    [InlineData(1, "winlost_instertRate")]
-    [InlineData(2, "pause_instertRate")]
-    [InlineData(4, "mainpanel_intsertRate")]
-    [InlineData(3, "drivebtn_InsertRate")]
-    public void ShowInsertPassesOnlyOnTheRateOfItsOwnField(int type, string field)
+    [InlineData("ShowInsert", 1, "winlost_instertRate", "showInteractionAD 1 win")]
+    [InlineData("ShowInsert", 2, "pause_instertRate", "showInteractionAD 2 win")]
+    [InlineData("ShowInsert", 4, "mainpanel_intsertRate", "showInteractionAD 4 win")]
+    [InlineData("ShowInsert", 3, "drivebtn_InsertRate", "showInteractionAD 3 win")]
+    [InlineData("ShowFullVideo", 2, "ingame_fullRate", "showFullRewardVideo")]
+    [InlineData("ShowFullVideo", 3, "shop_fullRate", "showFullRewardVideo")]
+    [InlineData("ShowFullVideo", 4, "winlost_fullRate", "showFullRewardVideo")]
+    public void GatedTypesPassOnlyOnTheRateOfTheirOwnField(string show, int type, string field, string request)
     {
         SetRates(100, field, 0);
-        YAdsController.ShowInsert(type, "held");
-        Assert.DoesNotContain("showInteractionAD", output.ToString());
+        typeof(YAdsController).GetMethod(show).Invoke(null, new object[] { type, "win" });
+        Assert.DoesNotContain(request, output.ToString());
         SetRates(0, field, 100);
-        YAdsController.ShowInsert(type, "win");
-        Assert.Contains($"showInteractionAD {type} win", output.ToString());
-    }
-
-    [Theory]
-    [InlineData(2, "ingame_fullRate")]
-    [InlineData(3, "shop_fullRate")]
-    [InlineData(4, "winlost_fullRate")]
-    public void ShowFullVideoPassesOnlyOnTheRateOfItsOwnField(int type, string field)
-    {
-        SetRates(100, field, 0);
-        YAdsController.ShowFullVideo(type, "held");
-        Assert.DoesNotContain("showFullRewardVideo", output.ToString());
-        SetRates(0, field, 100);
-        YAdsController.ShowFullVideo(type, "win");
-        Assert.Contains("showFullRewardVideo", output.ToString());
+        typeof(YAdsController).GetMethod(show).Invoke(null, new object[] { type, "win" });
+        Assert.Contains(request, output.ToString());
     }
 
     [Fact]
