@@ -71,8 +71,12 @@ namespace UnityEngine
         internal void Receive(string methodName, object value)
         {
             MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            object[] args = method?.GetParameters().Length == 0 ? null : new[] { value };
-            method?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, args, null);
+            if (method == null)
+            {
+                return;
+            }
+            object[] args = method.GetParameters().Length == 0 ? null : new[] { value };
+            method.Invoke(this, BindingFlags.DoNotWrapExceptions, null, args, null);
         }
     }
 
