@@ -50,8 +50,8 @@ public class YAdsController : MonoBehaviour
     {
         // Each call resolves the current activity again; the activity must define the named Java
         // method or the call fails at runtime.
-        AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
+        using AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        using AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
         currentActivity.Call("ShowToast", message);
         Debug.Log("YAdsController ShowToast " + message);
     }
@@ -61,8 +61,8 @@ public class YAdsController : MonoBehaviour
     public static void Exit()
     {
         Debug.Log("YAdsController Exit ");
-        AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
+        using AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        using AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
         currentActivity.Call("logout");
     }
     public static void ShowInsert(int type, string desc)
@@ -98,8 +98,8 @@ public class YAdsController : MonoBehaviour
                 return;
             }
         }
-        AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
+        using AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        using AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
         currentActivity.Call("showInteractionAD", type, desc);
     }
 
@@ -107,8 +107,8 @@ public class YAdsController : MonoBehaviour
     public static void ShowVideo(int type, string desc)
     {
         Debug.Log("YAdsController ShowVideo" + type);
-        AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
+        using AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        using AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
         currentActivity.Call("showRewardVideo", type, desc);
 
     }
@@ -121,8 +121,8 @@ public class YAdsController : MonoBehaviour
     public static void CloseBanner()
     {
         Debug.Log("YAdsController CloseBanner");
-        AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
+        using AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        using AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
         currentActivity.Call("closeBannerAD");
     }
 
@@ -163,8 +163,8 @@ public class YAdsController : MonoBehaviour
     /// </summary>
     public static void Pay()
     {
-        AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
+        using AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        using AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
         currentActivity.Call("Pay");
     }
 
@@ -176,8 +176,8 @@ public class YAdsController : MonoBehaviour
     {
         try
         {
-            AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
+            using AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
             // Host returns an int array read by fixed index 0..10; a shorter array throws inside
             // the try, leaving fields assigned before the failing index updated and later ones at
             // their old values.
@@ -241,8 +241,8 @@ public class YAdsController : MonoBehaviour
         }
         try
         {
-            AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
+            using AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
             currentActivity.Call("showFullRewardVideo");
         }
         catch (System.Exception)
@@ -258,8 +258,8 @@ public class YAdsController : MonoBehaviour
     public static void ShowBanner(string pos)
     {
         Debug.Log("YAdsController ShowBanner");
-        AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
+        using AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        using AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
         currentActivity.Call("showBannerAD", pos);
     }
     /// <summary>
