@@ -36,7 +36,7 @@ public class YAdsController : MonoBehaviour
         // Kept across scene loads only when an object with this name exists in the scene at start.
         if (GameObject.Find("AndroidCallUnity"))
         {
-            DontDestroyOnLoad(gameObject.transform.gameObject);
+            DontDestroyOnLoad(gameObject);
         }
 
         // Delayed five seconds before reading host config; until then every rate field keeps its
