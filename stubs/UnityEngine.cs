@@ -183,7 +183,3 @@ namespace UnityEngine
         }
     }
 }
-
-namespace UnityEngine.SceneManagement
-{
-}
