@@ -244,7 +244,7 @@ public class YAdsController : MonoBehaviour
             using AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
             currentActivity.Call("showFullRewardVideo");
         }
-        catch (System.Exception)
+        catch (Exception)
         {
             Debug.Log(desc + "已经展示");
         }
